@@ -1,0 +1,22 @@
+using UnityEngine;
+
+
+//RestartScript attached to the game over screen.
+//When the screen is clicked the game will restart from the beginning.
+public class RestartScript : MonoBehaviour
+{
+  // Use this for initialization
+  void Start ()
+  {
+  }
+  
+  // Update is called once per frame
+  void Update ()
+  {
+    // Any left click or touch on this screen reloads the game scene.
+    if (Input.GetMouseButtonDown(0))
+    {
+        Application.LoadLevel("Game");
+    }
+  }
+}
