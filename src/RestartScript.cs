@@ -13,10 +13,10 @@ public class RestartScript : MonoBehaviour
   // Update is called once per frame
   void Update ()
   {
-    // Any left click or touch on this screen reloads the game scene.
+    // Any left click or touch on this screen restarts through the game controller's restart.
     if (Input.GetMouseButtonDown(0))
     {
-        Application.LoadLevel("Game");
+        GameObject.Find("GameController").GetComponent<Squars.GameController>().restart_game();
     }
   }
 }

@@ -97,7 +97,7 @@ namespace Squars
 				// Counts up by scorePerTick each tick. The final step snaps to the exact score and
 				// reports it once, because later ticks fail the first test.
 				if (currentScore < finalHighscore) {
-					if (currentScore + scorePerTick> finalHighscore) {
+					if (currentScore + scorePerTick >= finalHighscore) {
 						currentScore = finalHighscore;
 						
 						// Check if user is authorised, true-> report their score.
