@@ -396,7 +396,10 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in all)
+			{
 				go.destroyed = true;
+				go.components.ForEach(c => c.destroyed = true);
+			}
 			all.Clear();
 			destroys.Clear();
 			invokes.Clear();
