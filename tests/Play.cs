@@ -59,9 +59,11 @@ public abstract class Play
 	/// <summary>Runs frames until the condition holds, failing after the given seconds.</summary>
 	protected static void Until(Func<bool> condition, float seconds = 20)
 	{
-		for (int i = 0; i < seconds * 50 && !condition(); i++)
+		for (int i = 0; !condition(); i++)
+		{
+			Assert.True(i < seconds * 50, "timed out");
 			Engine.Frame(0.02f);
-		Assert.True(condition());
+		}
 	}
 
 	/// <summary>Clicks the object, as the example's click does.</summary>
@@ -84,11 +86,7 @@ public abstract class Play
 	protected static HashSet<string> TextsUntil(string name, string value)
 	{
 		HashSet<string> shown = new HashSet<string>();
-		Until(() =>
-		{
-			shown.Add(TextOf(name));
-			return TextOf(name) == value;
-		});
+		Until(() => shown.Add(TextOf(name)) && TextOf(name) == value);
 		return shown;
 	}
 
