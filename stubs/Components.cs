@@ -26,11 +26,6 @@ namespace UnityEngine
 			set { localRotation = value; }
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
 		public Transform GetChild(int index)
 		{
 			return children[index];
