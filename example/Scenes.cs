@@ -12,7 +12,7 @@ public static class Scenes
 {
 	public static readonly string[] names = { "Splash", "Game", "Tutorial", "GameOver" };
 
-	static GameObject particle, comboText, square, bonus, timeWarp, bomb, gameOverLine, slowMoLine;
+	static GameObject particle, square, bonus, timeWarp, bomb, gameOverLine, slowMoLine;
 
 	/// <summary>Builds the prefabs and registers the scenes, in the order the scripts take them.</summary>
 	public static void Register()
@@ -21,7 +21,7 @@ public static class Scenes
 		particle.AddComponent<ParticleSystem>();
 		particle.AddComponent<destroy_delay>().delayTime = 1.0f;
 
-		comboText = Engine.Prefab("combo text");
+		GameObject comboText = Engine.Prefab("combo text");
 		comboText.AddComponent<RectTransform>();
 		comboText.AddComponent<Text>();
 		Animator comboAnim = comboText.AddComponent<Animator>();

@@ -182,7 +182,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
-			return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+			return GetComponents<T>().FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -265,7 +265,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Engine.Print(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + GetType().Name + "." + methodName + ")");
+				Engine.Print(e.InnerException, GetType().Name + "." + methodName);
 				return null;
 			}
 		}
@@ -330,7 +330,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
-					Print(e.GetType().Name + ": " + e.Message + " (" + owner.GetType().Name + " coroutine)");
+					Print(e, owner.GetType().Name + " coroutine");
 					return false;
 				}
 				resume = routine.Current is WaitForSeconds w ? Time.now + w.seconds : 0;
@@ -361,6 +361,12 @@ namespace UnityEngine
 		internal static void Print(string line)
 		{
 			Console.WriteLine(line);
+		}
+
+		// Logs a script's exception, as the engine does, and play goes on.
+		internal static void Print(Exception e, string where)
+		{
+			Print(e.GetType().Name + ": " + e.Message + " (" + where + ")");
 		}
 
 		/// <summary>Registers a scene; its index is its place in registration order.</summary>
@@ -462,7 +468,7 @@ namespace UnityEngine
 					}
 					catch (Exception e)
 					{
-						Print(e.GetType().Name + ": " + e.Message + " (" + go.name + " onClick)");
+						Print(e, go.name + " onClick");
 					}
 				}
 				else if (go.GetComponent<BoxCollider2D>())
@@ -510,7 +516,7 @@ namespace UnityEngine
 			{
 				string level = pendingLevel;
 				pendingLevel = null;
-				foreach (GameObject go in all.Where(g => !g.destroyed && !g.Root.prefab && !g.Root.dontDestroy && g.transform.parent == null).ToList())
+				foreach (GameObject go in all.Where(g => !g.Root.prefab && !g.Root.dontDestroy && g.transform.parent == null).ToList())
 					DestroyNow(go);
 				int index = scenes.FindIndex(s => s.name == level);
 				Application.loadedLevel = index;

@@ -150,8 +150,7 @@ public class JobTests : Play
 		Start();
 		StartGame(() => OneColour());
 		Tap(3);
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		string screen = Run();
 		HashSet<string> shown = TextsUntil("finalScoreText", "260");
 		screen += Run("wait 2");
@@ -167,8 +166,7 @@ public class JobTests : Play
 	{
 		Start();
 		StartGame();
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		string tweet = Run("wait 0.5", "click button_twitter");
 		Assert.Contains("open: http://twitter.com/intent/tweet?text=I+just+scored+0+on+SQUARS&lang=en", tweet);
 		Assert.Contains("ACHIEVEMENT_TWEET_ID", PlayGamesPlatform.Instance.achievements);
@@ -183,8 +181,7 @@ public class JobTests : Play
 		Assert.Contains("play games achievements: ", menu);
 		Run("click button_play", "wait 0.6");
 		Tap(1);
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		Assert.Contains("play games leaderboard: LEADERBOARD_HIGHSCORE_ID 10", Run("wait 0.5", "click button_leaderboards"));
 	}
 
@@ -193,12 +190,10 @@ public class JobTests : Play
 	{
 		Start();
 		StartGame();
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		Assert.Contains("ad: shown", Run("wait 0.5", "click button_continue"));
 		StartGame();
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		string tapped = Run("wait 0.5", "tap");
 		Assert.DoesNotContain("ad:", tapped);
 		StartGame();

@@ -56,6 +56,13 @@ public abstract class Play
 		Assert.Equal(GameController.GameState.PLAYING, Controller.m_state);
 	}
 
+	/// <summary>Lets the game-over line fall fast, to the game-over screen.</summary>
+	protected static void EndGame()
+	{
+		Controller.game_over_speed = 1;
+		Until(() => Application.loadedLevel == 3);
+	}
+
 	/// <summary>Runs frames until the condition holds, failing after the given seconds.</summary>
 	protected static void Until(Func<bool> condition, float seconds = 20)
 	{

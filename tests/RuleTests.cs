@@ -85,8 +85,7 @@ public class RuleTests : Play
 		Assert.False(Controller.m_authorised);
 		Tap(1);
 		Controller.add_score(6000);
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		played += Run("wait 1", "click button_twitter", "click button_leaderboards");
 		Assert.DoesNotContain("play games leaderboard", played);
 		Assert.DoesNotContain("play games achievements", played);
@@ -211,15 +210,13 @@ public class RuleTests : Play
 		StartGame(() => OneColour());
 		Tap(3);
 		Assert.DoesNotContain("sound: new_highscore", Run("wait 1"));
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		Assert.Equal(1, Count(Run("wait 2"), "sound: new_highscore"));
 
 		Run("click button_continue");
 		StartGame(() => OneColour());
 		Tap(1);
-		Controller.game_over_speed = 1;
-		Until(() => Application.loadedLevel == 3);
+		EndGame();
 		Assert.DoesNotContain("sound: new_highscore", Run("wait 2"));
 		Assert.Contains("squarsHighscore\tfloat\t260", SavedPrefs());
 	}
