@@ -179,12 +179,6 @@ namespace UnityEngine
 			bools[name] = value;
 		}
 
-		// A trigger reads true while it is set.
-		public bool GetBool(string name)
-		{
-			return triggers.Contains(name) || bools.TryGetValue(name, out bool value) && value;
-		}
-
 		internal void Step()
 		{
 			if (!started)

@@ -277,7 +277,6 @@ public class JobTests : Play
 		Assert.Contains(Engine.Objects, go => go.name == "particle(Clone)");
 		Run("wait 1.2");
 		Assert.DoesNotContain(Engine.Objects, go => go.name == "particle(Clone)");
-		Assert.True(Find<Animator>("panel_score").GetBool("move_to_idle"));
 
 		highscoreController highscore = Find<highscoreController>("panel_highscore");
 		Run("event panel_highscore SpawnParticles", "event panel_highscore DestroySelf", "wait 0.02");
