@@ -144,7 +144,6 @@ namespace UnityEngine
 		public string entryClip;
 		Dictionary<string, (object argument, string[] events)> clips = new Dictionary<string, (object, string[])>();
 		HashSet<string> triggers = new HashSet<string>();
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		Dictionary<string, float> playing = new Dictionary<string, float>();
 		bool started;
 
@@ -158,7 +157,6 @@ namespace UnityEngine
 		{
 			Animator a = (Animator)base.Clone();
 			a.triggers = new HashSet<string>();
-			a.bools = new Dictionary<string, bool>();
 			a.playing = new Dictionary<string, float>();
 			a.started = false;
 			return a;
@@ -174,9 +172,9 @@ namespace UnityEngine
 			triggers.Remove(name);
 		}
 
+		// No clip here is driven by a bool.
 		public void SetBool(string name, bool value)
 		{
-			bools[name] = value;
 		}
 
 		internal void Step()
