@@ -111,6 +111,11 @@ namespace UnityEngine
 			return value < min ? min : value > max ? max : value;
 		}
 
+		public static float Min(float a, float b)
+		{
+			return a < b ? a : b;
+		}
+
 		public static float Lerp(float a, float b, float t)
 		{
 			return a + (b - a) * Clamp(t, 0, 1);

@@ -142,6 +142,19 @@ public class JobTests : Play
 		Until(() => Time.timeScale == 1);
 		Assert.InRange(Time.time - start, 0.95f, 1.1f);
 		Assert.False(line);
+
+		// A game that ends in slow motion leaves the next game's time warp working.
+		Click(Spawned<effectSquareController>("time warp"));
+		float speed = Controller.game_over_speed;
+		Controller.game_over_speed = 100;
+		Until(() => Application.loadedLevel == 3);
+		Controller.game_over_speed = speed;
+		Run("wait 0.5", "click button_continue");
+		StartGame(TimeWarps);
+		Click(Spawned<effectSquareController>("time warp"));
+		Run("wait 0.1");
+		Assert.Equal(0.1f, Time.timeScale);
+		Assert.True(GameObject.Find("slow mo line(Clone)"));
 	}
 
 	[Fact]

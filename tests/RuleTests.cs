@@ -201,6 +201,10 @@ public class RuleTests : Play
 		Fails(tutorial_spawner.TutorialState.PHASE_3_INIT, () => Tap(1), tutorial_spawner.TutorialState.PHASE_2_POST);
 		Fails(tutorial_spawner.TutorialState.PHASE_4_INIT, () => Tap(1), tutorial_spawner.TutorialState.PHASE_3_POST);
 		Fails(tutorial_spawner.TutorialState.PHASE_5_INIT, () => Click(Spawned<effectSquareController>("bomb")), tutorial_spawner.TutorialState.PHASE_4_POST);
+
+		// Two taps where the bomb lesson asks for three: once the squares are gone, a new wave.
+		List<squareController> wave = Tap(2).Concat(Squares).ToList();
+		Until(() => Squares.Count > 0 && !wave.Intersect(Squares).Any());
 	}
 
 	[Fact]

@@ -201,6 +201,7 @@ namespace Squars
 				game_over_factor = 0;	
 				game_over_plus_factor = 0;
 				m_effect_active = Effect.NONE;
+				m_slow_mo_start = 0;
 				m_state = GameState.MENU;
 				m_game_count++;
 				break;
@@ -240,6 +241,7 @@ namespace Squars
 				Time.timeScale = current_game_speed;
 				Time.fixedDeltaTime = 0.02F * Time.timeScale;
 				m_effect_active = Effect.NONE;
+				m_slow_mo_start = 0;
 				m_state = GameState.GAMEOVER;
 				break;
 			case GameState.GAMEOVER:

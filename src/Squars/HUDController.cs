@@ -119,6 +119,8 @@ namespace Squars
 					}
 				}
 			}
+			else if (!game_controller)
+				return;
 			else if(game_controller.m_currentScore == 0)
 					scoreText.text = string.Format("{0,0}", game_controller.m_currentScore);
 			else
@@ -129,8 +131,8 @@ namespace Squars
 			while (true) {
 				if (game_controller && game_controller.m_currentScore < game_controller.m_targetScore){
 					// The displayed score rises by scorePerTick each tick until it reaches the
-					// target score. A step can overshoot the target, because it is not clamped.
-					game_controller.m_currentScore += scorePerTick;
+					// target score. The last step stops at the target.
+					game_controller.m_currentScore = Mathf.Min(game_controller.m_currentScore + scorePerTick, game_controller.m_targetScore);
 					HUD_score_anim.SetBool("score_add", true);
 				} else {
 					HUD_score_anim.SetBool("score_add", false);

@@ -63,6 +63,8 @@ namespace Squars
 		//Called when a user taps the square.
 		void OnMouseDown() 
 		{
+			// Removing the collider blocks a second tap while the death animation plays.
+			Destroy(GetComponent<BoxCollider2D>());
 			// colour_id 0 gives BLUE_BOMB, 1 gives GREEN_BOMB and 2 gives PINK_BOMB. Other values
 			// go outside the bomb effects.
 			game_controller.m_effect_active = GameController.Effect.BLUE_BOMB + colour_id;

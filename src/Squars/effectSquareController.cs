@@ -56,6 +56,8 @@ namespace Squars
 
         void OnMouseDown()
         {
+            // Removing the collider blocks a second tap while the death animation plays.
+            Destroy(GetComponent<BoxCollider2D>());
 
             switch (effect_id)
             {

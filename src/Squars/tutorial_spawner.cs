@@ -481,11 +481,11 @@ namespace Squars
                     GameObject[] squaresPresent7 = GameObject.FindGameObjectsWithTag("blue");
 
                     // Phase 5 passes only once every square is gone, the bomb was never tapped and
-                    // exactly three taps were counted; otherwise it keeps waiting.
+                    // exactly three taps were counted; otherwise it tries again.
                     if (squaresPresent7.Length == 0)
                     {
                         // Try again
-                        if (m_slow_mo_clicked > 0)
+                        if (m_slow_mo_clicked > 0 || m_clicked_count != 3)
                         {
                             m_state = TutorialState.PHASE_5_INIT;
                         }
