@@ -241,7 +241,6 @@ namespace Squars
 				Time.timeScale = current_game_speed;
 				Time.fixedDeltaTime = 0.02F * Time.timeScale;
 				m_effect_active = Effect.NONE;
-				m_slow_mo_start = 0;
 				m_state = GameState.GAMEOVER;
 				break;
 			case GameState.GAMEOVER:
