@@ -210,7 +210,7 @@ namespace Squars
 			case GameState.PLAYINGINIT:
 				m_state = GameState.PLAYING;
 				if (game_over_line_effect == null)
-					game_over_line_effect = Instantiate(game_over_line, new Vector2(0, -5.0f), Quaternion.identity) as GameObject;
+					game_over_line_effect = Instantiate(game_over_line, new Vector2(0, -5.0f), Quaternion.identity);
 				else
 					game_over_line_effect.transform.position = new Vector2(0, -5.0f);
 				break;
@@ -345,7 +345,7 @@ namespace Squars
 					{
 						m_slow_mo_start = Time.time;
 						m_slow_mo_end = m_slow_mo_start + m_slow_mo_duration;
-			    		line_effect = Instantiate(slow_mo_line, new Vector2(0, -5.0f), Quaternion.identity) as GameObject;
+			    		line_effect = Instantiate(slow_mo_line, new Vector2(0, -5.0f), Quaternion.identity);
 					}
 					
 					if (m_slow_mo_end < Time.time)

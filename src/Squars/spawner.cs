@@ -143,10 +143,10 @@ namespace Squars
                 GameObject effect_square = null;
 
                 // Always zero, so squares rise straight up.
-                float x_force = (float)Random.Range(0.0f, 0.0f);
+                float x_force = Random.Range(0.0f, 0.0f);
 
                 // Int overload: the lift is 8, 9 or 10, never 11.
-                float y_force = (float)Random.Range(8, 11);
+                float y_force = Random.Range(8, 11);
 
                 if (spawn_bonus == true)
                 {
@@ -157,7 +157,7 @@ namespace Squars
 
                     // Bonus and effect squares use their own random position and a fixed lift of
                     // 11, and they replace the regular square for this tick.
-                    bonus_square = Instantiate(bonus_squares[bonus_id], SpawnLocation_bonus, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    bonus_square = Instantiate(bonus_squares[bonus_id], SpawnLocation_bonus, Quaternion.Euler(0, 0, 45));
                     bonus_square_controller = bonus_square.GetComponent<bonusSquareController>();
                     int colour_id = Random.Range(0, square_colours.Length);
                     bonus_square_controller.colour_id = colour_id;
@@ -179,7 +179,7 @@ namespace Squars
                     {
                         // Range(8, 9) always returns 8, so this y_force is not used, because no
                         // regular square spawns on a bonus tick.
-                        y_force = (float)Random.Range(8, 9);
+                        y_force = Random.Range(8, 9);
                     }
 
 
@@ -191,7 +191,7 @@ namespace Squars
                     Vector2 my_pos_effect = positions[random_pos_id];
                     Vector3 SpawnLocation_effect = new Vector3(my_pos_effect.x, my_pos_effect.y, 10);
 
-                    effect_square = Instantiate(effect_squares[effect_id], SpawnLocation_effect, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    effect_square = Instantiate(effect_squares[effect_id], SpawnLocation_effect, Quaternion.Euler(0, 0, 45));
                     effect_square_controller = effect_square.GetComponent<effectSquareController>();
 
                     effect_square.GetComponent<Rigidbody2D>().AddForce(new Vector2(x_force, 11), ForceMode2D.Impulse);
@@ -199,14 +199,14 @@ namespace Squars
 
                     if (arrayOfids[id] == random_pos_id)
                     {
-                        y_force = (float)Random.Range(8, 9);
+                        y_force = Random.Range(8, 9);
                     }
 
                 }
                 else
                 {
                     //spawn regular
-                    square = Instantiate(squares[i], SpawnLocation, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    square = Instantiate(squares[i], SpawnLocation, Quaternion.Euler(0, 0, 45));
                     square_controller = square.GetComponent<squareController>();
                     int colour_id = Random.Range(0, square_colours.Length);
                     square_controller.colour_id = colour_id;

@@ -201,7 +201,7 @@ namespace Squars
             {
                 // The combo text shows from a run of 2, parented to the HUD with the prefab's
                 // scale and rotation.
-                destroy_comboText combo_text_spawned = Instantiate(combo_text, transform.position, transform.rotation) as destroy_comboText;
+                destroy_comboText combo_text_spawned = Instantiate(combo_text, transform.position, transform.rotation);
                 combo_text_spawned.GetComponent<Text>().text = game_controller.m_colour_run + "x";
 
                 RectTransform combo_text_rectTransform = combo_text_spawned.GetComponent<RectTransform>();

@@ -105,7 +105,7 @@ namespace Squars
                     float forceY2 = Random.Range(8, 11);
 
                     int randNum = Random.Range(0, squares.Length);
-                    spawnedBall1 = Instantiate(squares[randNum], position3, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    spawnedBall1 = Instantiate(squares[randNum], position3, Quaternion.Euler(0, 0, 45));
 
                     square_controller = spawnedBall1.GetComponent<squareController>();
 
@@ -174,7 +174,7 @@ namespace Squars
                         float forceY3 = Random.Range(8, 11);
 
                         int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45)) as GameObject;
+                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
 
                         square_controller = spawnedBall2.GetComponent<squareController>();
 
@@ -240,7 +240,7 @@ namespace Squars
                         float forceY4 = Random.Range(8, 11);
 
                         int randNum3 = Random.Range(0, squares.Length);
-                        spawnedBall3 = Instantiate(squares[randNum3], position7, Quaternion.Euler(0, 0, 45)) as GameObject;
+                        spawnedBall3 = Instantiate(squares[randNum3], position7, Quaternion.Euler(0, 0, 45));
 
                         square_controller = spawnedBall3.GetComponent<squareController>();
 
@@ -259,7 +259,7 @@ namespace Squars
                     // above the normal 8 to 10.
                     float forceY5 = Random.Range(11, 11);
 
-                    bonus_Square = Instantiate(bonus_squares[0], position9, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    bonus_Square = Instantiate(bonus_squares[0], position9, Quaternion.Euler(0, 0, 45));
                     bonus_square_controller = bonus_Square.GetComponent<bonusSquareController>();
 
                     // Matches the colour 1 given to the plain squares above, so the bomb clears
@@ -347,7 +347,7 @@ namespace Squars
                         float forceY3 = Random.Range(8, 11);
 
                         int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45)) as GameObject;
+                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
 
                         square_controller = spawnedBall2.GetComponent<squareController>();
 
@@ -366,7 +366,7 @@ namespace Squars
 
                     // effect_squares[0] is used as the time warp here and effect_squares[1] as the
                     // bomb in phase 5, so that order must hold.
-                    bonus_Square = Instantiate(effect_squares[0], position11, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    bonus_Square = Instantiate(effect_squares[0], position11, Quaternion.Euler(0, 0, 45));
                     effect_square_controller = bonus_Square.GetComponent<effectSquareController>();
 
                     bonus_Square.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX6, forceY6), ForceMode2D.Impulse);
@@ -447,7 +447,7 @@ namespace Squars
                         float forceY3 = Random.Range(8, 11);
 
                         int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45)) as GameObject;
+                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
 
                         square_controller = spawnedBall2.GetComponent<squareController>();
 
@@ -464,7 +464,7 @@ namespace Squars
                     float forceX7 = Random.Range(0f, 0f);
                     float forceY7 = Random.Range(11, 11);
 
-                    bonus_Square = Instantiate(effect_squares[1], position13, Quaternion.Euler(0, 0, 45)) as GameObject;
+                    bonus_Square = Instantiate(effect_squares[1], position13, Quaternion.Euler(0, 0, 45));
                     effect_square_controller = bonus_Square.GetComponent<effectSquareController>();
 
                     bonus_Square.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX7, forceY7), ForceMode2D.Impulse);
@@ -558,7 +558,7 @@ namespace Squars
                         float forceY3 = Random.Range(8, 11);
 
                         int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45)) as GameObject;
+                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
 
                         square_controller = spawnedBall2.GetComponent<squareController>();
 
@@ -571,7 +571,7 @@ namespace Squars
 
                     // Spawned at y = -5, but the first PHASE_6 frame moves it to the lerped
                     // position.
-                    game_over_line_effect = Instantiate(game_over_line, new Vector2(0f, -5f), Quaternion.identity) as GameObject;
+                    game_over_line_effect = Instantiate(game_over_line, new Vector2(0f, -5f), Quaternion.identity);
 
                     m_clicked_count = 0;
                     m_clicked_count = 0;
