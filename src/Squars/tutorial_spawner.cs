@@ -63,7 +63,7 @@ namespace Squars
         int m_bonus_clicked;
         int m_slow_mo_clicked;
 
-        GameObject bonus_Square;
+        GameObject special_square;
 
         GameController game_controller;
 
@@ -94,26 +94,23 @@ namespace Squars
 
                     playIntro("tap the square");
 
-                    Vector2 position2 = positions[1];
-                    Vector3 position3 = new Vector3(position2.x, position2.y, 10);
-
-                    GameObject spawnedBall1 = null;
+                    Vector2 squarePosition = positions[1];
+                    Vector3 squareSpawnPosition = new Vector3(squarePosition.x, squarePosition.y, 10);
 
                     // Random.Range(0f, 0f) always returns 0, so squares rise straight up.
-                    float forceX2 = Random.Range(0f, 0f);
+                    float squareForceX = Random.Range(0f, 0f);
                     // The integer overload excludes the upper bound, so the impulse is 8, 9 or 10.
-                    float forceY2 = Random.Range(8, 11);
+                    float squareForceY = Random.Range(8, 11);
 
                     int randNum = Random.Range(0, squares.Length);
-                    spawnedBall1 = Instantiate(squares[randNum], position3, Quaternion.Euler(0, 0, 45));
+                    GameObject spawnedSquare = Instantiate(squares[randNum], squareSpawnPosition, Quaternion.Euler(0, 0, 45));
 
-                    square_controller = spawnedBall1.GetComponent<squareController>();
+                    square_controller = spawnedSquare.GetComponent<squareController>();
 
-                    int random_colour_1 = Random.Range(0, square_colours.Length);
-                    square_controller.colour_id = random_colour_1;
-                    spawnedBall1.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
+                    square_controller.colour_id = Random.Range(0, square_colours.Length);
+                    spawnedSquare.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
                     
-                    spawnedBall1.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX2, forceY2), ForceMode2D.Impulse);
+                    spawnedSquare.GetComponent<Rigidbody2D>().AddForce(new Vector2(squareForceX, squareForceY), ForceMode2D.Impulse);
 
                     m_state = TutorialState.PHASE_1;
                     break;
@@ -165,25 +162,22 @@ namespace Squars
 
                     for (int i = 0; i < positions.Length; i++)
                     {
-                        Vector2 position4 = positions[i];
-                        Vector3 position5 = new Vector3(position4.x, position4.y, 10);
+                        Vector2 position = positions[i];
+                        Vector3 spawnPosition = new Vector3(position.x, position.y, 10);
 
-                        GameObject spawnedBall2 = null;
+                        float forceX = Random.Range(0f, 0f);
+                        float forceY = Random.Range(8, 11);
 
-                        float forceX3 = Random.Range(0f, 0f);
-                        float forceY3 = Random.Range(8, 11);
+                        int squareIndex = Random.Range(0, squares.Length);
+                        GameObject newSquare = Instantiate(squares[squareIndex], spawnPosition, Quaternion.Euler(0, 0, 45));
 
-                        int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
-
-                        square_controller = spawnedBall2.GetComponent<squareController>();
+                        square_controller = newSquare.GetComponent<squareController>();
 
                         // Every square takes colour 0 so any three taps can form a combo.
-                        int random_colour_2 = 0;
-                        square_controller.colour_id = random_colour_2;
-                        spawnedBall2.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
+                        square_controller.colour_id = 0;
+                        newSquare.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
 
-                        spawnedBall2.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX3, forceY3), ForceMode2D.Impulse);
+                        newSquare.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
                     }
 
                     m_clicked_count = 0;
@@ -224,52 +218,48 @@ namespace Squars
                     playIntro("use the colour bomb");
 
                     // Removes a bonus square left by an earlier try before spawning a new one.
-                    if (bonus_Square)
+                    if (special_square)
                     {
-                        Destroy(bonus_Square);
+                        Destroy(special_square);
                     }
 
                     for (int i = 0; i < positions.Length; i++)
                     {
-                        Vector2 position6 = positions[i];
-                        Vector3 position7 = new Vector3(position6.x, position6.y, 10);
+                        Vector2 position = positions[i];
+                        Vector3 spawnPosition = new Vector3(position.x, position.y, 10);
 
-                        GameObject spawnedBall3 = null;
+                        float forceX = Random.Range(0f, 0f);
+                        float forceY = Random.Range(8, 11);
 
-                        float forceX4 = Random.Range(0f, 0f);
-                        float forceY4 = Random.Range(8, 11);
+                        int squareIndex = Random.Range(0, squares.Length);
+                        GameObject newSquare = Instantiate(squares[squareIndex], spawnPosition, Quaternion.Euler(0, 0, 45));
 
-                        int randNum3 = Random.Range(0, squares.Length);
-                        spawnedBall3 = Instantiate(squares[randNum3], position7, Quaternion.Euler(0, 0, 45));
+                        square_controller = newSquare.GetComponent<squareController>();
 
-                        square_controller = spawnedBall3.GetComponent<squareController>();
+                        square_controller.colour_id = 1;
+                        newSquare.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
 
-                        int random_colour_3 = 1;
-                        square_controller.colour_id = random_colour_3;
-                        spawnedBall3.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
-
-                        spawnedBall3.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX4, forceY4), ForceMode2D.Impulse);
+                        newSquare.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
                     }
 
-                    Vector2 position8 = positions[1];
-                    Vector3 position9 = new Vector3(position8.x, position8.y, 10);
+                    Vector2 bonusPosition = positions[1];
+                    Vector3 bonusSpawnPosition = new Vector3(bonusPosition.x, bonusPosition.y, 10);
 
-                    float forceX5 = Random.Range(0f, 0f);
+                    float bonusForceX = Random.Range(0f, 0f);
                     // Random.Range(11, 11) returns 11, so the bonus square gets a fixed impulse
                     // above the normal 8 to 10.
-                    float forceY5 = Random.Range(11, 11);
+                    float bonusForceY = Random.Range(11, 11);
 
-                    bonus_Square = Instantiate(bonus_squares[0], position9, Quaternion.Euler(0, 0, 45));
-                    bonus_square_controller = bonus_Square.GetComponent<bonusSquareController>();
+                    special_square = Instantiate(bonus_squares[0], bonusSpawnPosition, Quaternion.Euler(0, 0, 45));
+                    bonus_square_controller = special_square.GetComponent<bonusSquareController>();
 
                     // Matches the colour 1 given to the plain squares above, so the bomb clears
                     // squares of its own colour.
-                    int randomColour3 = 1;
-                    bonus_square_controller.colour_id = randomColour3;
+                    bonus_square_controller.colour_id = 1;
 
-                    bonus_Square.GetComponent<SpriteRenderer>().color = square_colours[bonus_square_controller.colour_id];
+                    special_square.GetComponent<SpriteRenderer>().color = square_colours[bonus_square_controller.colour_id];
 
-                    bonus_Square.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX5, forceY5), ForceMode2D.Impulse);
+                    special_square.GetComponent<Rigidbody2D>().AddForce(new Vector2(bonusForceX, bonusForceY), ForceMode2D.Impulse);
 
 
                     m_clicked_count = 0;
@@ -300,15 +290,14 @@ namespace Squars
                     {
                         GameObject[] squaresPresent4 = GameObject.FindGameObjectsWithTag("blue");
 
-                        foreach (GameObject tempbobjemp in squaresPresent4)
+                        foreach (GameObject temp_square in squaresPresent4)
                         {
-                            squareController tempObjtRef = tempbobjemp.GetComponent<squareController>();
-                            Destroy(tempbobjemp);
+                            Destroy(temp_square);
                         }
 
-                        if (bonus_Square)
+                        if (special_square)
                         {
-                            Destroy(bonus_Square);
+                            Destroy(special_square);
                         }
 
                         m_timer = Time.time;
@@ -331,50 +320,46 @@ namespace Squars
 
                     playIntro("use the time warp");
 
-                    if (bonus_Square)
+                    if (special_square)
                     {
-                        Destroy(bonus_Square);
+                        Destroy(special_square);
                     }
 
                     for (int i = 0; i < positions.Length; i++)
                     {
-                        Vector2 position4 = positions[i];
-                        Vector3 position5 = new Vector3(position4.x, position4.y, 10);
+                        Vector2 position = positions[i];
+                        Vector3 spawnPosition = new Vector3(position.x, position.y, 10);
 
-                        GameObject spawnedBall2 = null;
+                        float forceX = Random.Range(0f, 0f);
+                        float forceY = Random.Range(8, 11);
 
-                        float forceX3 = Random.Range(0f, 0f);
-                        float forceY3 = Random.Range(8, 11);
+                        int squareIndex = Random.Range(0, squares.Length);
+                        GameObject newSquare = Instantiate(squares[squareIndex], spawnPosition, Quaternion.Euler(0, 0, 45));
 
-                        int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
+                        square_controller = newSquare.GetComponent<squareController>();
 
-                        square_controller = spawnedBall2.GetComponent<squareController>();
+                        square_controller.colour_id = 0;
+                        newSquare.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
 
-                        int random_colour_2 = 0;
-                        square_controller.colour_id = random_colour_2;
-                        spawnedBall2.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
-
-                        spawnedBall2.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX3, forceY3), ForceMode2D.Impulse);
+                        newSquare.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
                     }
 
-                    Vector2 position10 = positions[1];
-                    Vector3 position11 = new Vector3(position10.x, position10.y, 10);
+                    Vector2 timeWarpPosition = positions[1];
+                    Vector3 timeWarpSpawnPosition = new Vector3(timeWarpPosition.x, timeWarpPosition.y, 10);
 
-                    float forceX6 = Random.Range(0f, 0f);
-                    float forceY6 = Random.Range(11, 11);
+                    float timeWarpForceX = Random.Range(0f, 0f);
+                    float timeWarpForceY = Random.Range(11, 11);
 
                     // effect_squares[0] is used as the time warp here and effect_squares[1] as the
                     // bomb in phase 5, so that order must hold.
-                    bonus_Square = Instantiate(effect_squares[0], position11, Quaternion.Euler(0, 0, 45));
-                    effect_square_controller = bonus_Square.GetComponent<effectSquareController>();
+                    special_square = Instantiate(effect_squares[0], timeWarpSpawnPosition, Quaternion.Euler(0, 0, 45));
+                    effect_square_controller = special_square.GetComponent<effectSquareController>();
 
-                    bonus_Square.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX6, forceY6), ForceMode2D.Impulse);
+                    special_square.GetComponent<Rigidbody2D>().AddForce(new Vector2(timeWarpForceX, timeWarpForceY), ForceMode2D.Impulse);
 
 
                     m_clicked_count = 0;
                     m_slow_mo_clicked = 0;
-                    m_clicked_count = 0;
                     m_state = TutorialState.PHASE_4;
 
                     break;
@@ -400,15 +385,14 @@ namespace Squars
                     {
                         GameObject[] squaresPresent6 = GameObject.FindGameObjectsWithTag("blue");
 
-                        foreach (GameObject tempbobjemp in squaresPresent6)
+                        foreach (GameObject temp_square in squaresPresent6)
                         {
-                            squareController tempObjtRef = tempbobjemp.GetComponent<squareController>();
-                            Destroy(tempbobjemp);
+                            Destroy(temp_square);
                         }
 
-                        if (bonus_Square)
+                        if (special_square)
                         {
-                            Destroy(bonus_Square);
+                            Destroy(special_square);
                         }
 
                         m_timer = Time.time;
@@ -431,48 +415,44 @@ namespace Squars
 
                     playIntro("avoid the bomb");
 
-                    if (bonus_Square)
+                    if (special_square)
                     {
-                        Destroy(bonus_Square);
+                        Destroy(special_square);
                     }
 
                     for (int i = 0; i < positions.Length; i++)
                     {
-                        Vector2 position4 = positions[i];
-                        Vector3 position5 = new Vector3(position4.x, position4.y, 10);
+                        Vector2 position = positions[i];
+                        Vector3 spawnPosition = new Vector3(position.x, position.y, 10);
 
-                        GameObject spawnedBall2 = null;
+                        float forceX = Random.Range(0f, 0f);
+                        float forceY = Random.Range(8, 11);
 
-                        float forceX3 = Random.Range(0f, 0f);
-                        float forceY3 = Random.Range(8, 11);
+                        int squareIndex = Random.Range(0, squares.Length);
+                        GameObject newSquare = Instantiate(squares[squareIndex], spawnPosition, Quaternion.Euler(0, 0, 45));
 
-                        int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
+                        square_controller = newSquare.GetComponent<squareController>();
 
-                        square_controller = spawnedBall2.GetComponent<squareController>();
+                        square_controller.colour_id = 0;
+                        newSquare.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
 
-                        int random_colour_2 = 0;
-                        square_controller.colour_id = random_colour_2;
-                        spawnedBall2.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
-
-                        spawnedBall2.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX3, forceY3), ForceMode2D.Impulse);
+                        newSquare.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
                     }
 
-                    Vector2 position12 = positions[1];
-                    Vector3 position13 = new Vector3(position12.x, position12.y, 10);
+                    Vector2 bombPosition = positions[1];
+                    Vector3 bombSpawnPosition = new Vector3(bombPosition.x, bombPosition.y, 10);
 
-                    float forceX7 = Random.Range(0f, 0f);
-                    float forceY7 = Random.Range(11, 11);
+                    float bombForceX = Random.Range(0f, 0f);
+                    float bombForceY = Random.Range(11, 11);
 
-                    bonus_Square = Instantiate(effect_squares[1], position13, Quaternion.Euler(0, 0, 45));
-                    effect_square_controller = bonus_Square.GetComponent<effectSquareController>();
+                    special_square = Instantiate(effect_squares[1], bombSpawnPosition, Quaternion.Euler(0, 0, 45));
+                    effect_square_controller = special_square.GetComponent<effectSquareController>();
 
-                    bonus_Square.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX7, forceY7), ForceMode2D.Impulse);
+                    special_square.GetComponent<Rigidbody2D>().AddForce(new Vector2(bombForceX, bombForceY), ForceMode2D.Impulse);
 
 
                     m_clicked_count = 0;
                     m_slow_mo_clicked = 0;
-                    m_clicked_count = 0;
                     m_state = TutorialState.PHASE_5;
 
                     break;
@@ -502,15 +482,14 @@ namespace Squars
                     {
                         GameObject[] squaresPresent4 = GameObject.FindGameObjectsWithTag("blue");
 
-                        foreach (GameObject tempbobjemp in squaresPresent4)
+                        foreach (GameObject temp_square in squaresPresent4)
                         {
-                            squareController tempObjtRef = tempbobjemp.GetComponent<squareController>();
-                            Destroy(tempbobjemp);
+                            Destroy(temp_square);
                         }
 
-                        if (bonus_Square)
+                        if (special_square)
                         {
-                            Destroy(bonus_Square);
+                            Destroy(special_square);
                         }
 
                         m_timer = Time.time;
@@ -534,9 +513,9 @@ namespace Squars
 
                     playIntro("keep the line up");
 
-                    if (bonus_Square)
+                    if (special_square)
                     {
-                        Destroy(bonus_Square);
+                        Destroy(special_square);
                     }
 
                     // Destroy the current Game Over Line Effect
@@ -549,31 +528,27 @@ namespace Squars
 
                     for (int i = 0; i < positions.Length; i++)
                     {
-                        Vector2 position4 = positions[i];
-                        Vector3 position5 = new Vector3(position4.x, position4.y, 10);
+                        Vector2 position = positions[i];
+                        Vector3 spawnPosition = new Vector3(position.x, position.y, 10);
 
-                        GameObject spawnedBall2 = null;
+                        float forceX = Random.Range(0f, 0f);
+                        float forceY = Random.Range(8, 11);
 
-                        float forceX3 = Random.Range(0f, 0f);
-                        float forceY3 = Random.Range(8, 11);
+                        int squareIndex = Random.Range(0, squares.Length);
+                        GameObject newSquare = Instantiate(squares[squareIndex], spawnPosition, Quaternion.Euler(0, 0, 45));
 
-                        int randNum2 = Random.Range(0, squares.Length);
-                        spawnedBall2 = Instantiate(squares[randNum2], position5, Quaternion.Euler(0, 0, 45));
+                        square_controller = newSquare.GetComponent<squareController>();
 
-                        square_controller = spawnedBall2.GetComponent<squareController>();
+                        square_controller.colour_id = 0;
+                        newSquare.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
 
-                        int random_colour_2 = 0;
-                        square_controller.colour_id = random_colour_2;
-                        spawnedBall2.GetComponent<SpriteRenderer>().color = square_colours[square_controller.colour_id];
-
-                        spawnedBall2.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX3, forceY3), ForceMode2D.Impulse);
+                        newSquare.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
                     }
 
                     // Spawned at y = -5, but the first PHASE_6 frame moves it to the lerped
                     // position.
                     game_over_line_effect = Instantiate(game_over_line, new Vector2(0f, -5f), Quaternion.identity);
 
-                    m_clicked_count = 0;
                     m_clicked_count = 0;
                     m_state = TutorialState.PHASE_6;
 
@@ -590,8 +565,8 @@ namespace Squars
 
                         // game_over_plus_factor is paid back at no more than 0.01 per frame; e.g.
                         // 0.05 lifts the line over five frames.
-                        float nick = Mathf.Clamp(game_controller.game_over_plus_factor, 0f, 0.01f);
-                        game_controller.game_over_factor -= nick;
+                        float plus = Mathf.Clamp(game_controller.game_over_plus_factor, 0f, 0.01f);
+                        game_controller.game_over_factor -= plus;
 
                         // Convert the Game Over Factor to a Position for the GameOver Line
                         float linePos = Mathf.Lerp(5f, -5f, game_controller.game_over_factor);
@@ -640,7 +615,7 @@ namespace Squars
 
                         // Subtracts the same amount that was taken off the descent so the lift is
                         // used up.
-                        game_controller.game_over_plus_factor -= nick;
+                        game_controller.game_over_plus_factor -= plus;
 
                         GameObject[] squaresPresent8 = GameObject.FindGameObjectsWithTag("blue");
 
