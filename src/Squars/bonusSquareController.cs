@@ -91,8 +91,7 @@ namespace Squars
 		}
 		
 		/// <summary>
-		/// Has no callers in the code shown, so it is probably called from an animation event after
-		/// the death animation.
+		/// Called from an animation event at the end of the death animation.
 		/// </summary>
 		void DestroySelf()
 		{

@@ -43,9 +43,9 @@ namespace Squars
 
                 float x = amplitudeX * Mathf.Cos(omegaX * index);
                 // Abs keeps the vertical sway above zero, so the camera bobs upward only.
-                float z = Mathf.Abs(amplitudeY * Mathf.Sin(omegaY * index)); ;
+                float y = Mathf.Abs(amplitudeY * Mathf.Sin(omegaY * index));
             
-                transform.localPosition = (new Vector3(x, z, -1));
+                transform.localPosition = (new Vector3(x, y, -1));
 
             }
         }

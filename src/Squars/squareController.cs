@@ -146,7 +146,7 @@ namespace Squars
             }
 
             if (snd_controller)
-                snd_controller.SND_DestroySquare();;
+                snd_controller.SND_DestroySquare();
         }
 
         void comboScoreCalc()
