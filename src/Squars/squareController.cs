@@ -118,8 +118,6 @@ namespace Squars
 
         public void clicked()
         {
-            Camera cam = Camera.main;
-
             // Removing the collider blocks a second tap while the death animation plays.
             Destroy(GetComponent<BoxCollider2D>());
 
